@@ -70,6 +70,7 @@ public class DialogueManager : MonoBehaviour
             gameCanvas.SetActive(false);
             dialogueCanvas.SetActive(true);
             isDialogueRunning = true;
+            AudioManager.instance.isDialogueActive = true;
 
 
             AudioManager.instance.PlayDialogueMusic(dialogueMusic, 0.075f);
@@ -134,6 +135,7 @@ public class DialogueManager : MonoBehaviour
         dialogueCanvas.SetActive(false);
         gameCanvas.SetActive(true);
         isDialogueRunning = false;
+        AudioManager.instance.isDialogueActive = false;
 
         // Clears the movement lock so bricks can be moved once the dialogue closes.
         GameManager.instance.isMoving = false;
