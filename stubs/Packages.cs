@@ -52,16 +52,14 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current;
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
         private void OnEnable()
         {
             current = this;
         }
 
+        // Nothing is drawn or navigated, so there is no selection to keep
         public void SetSelectedGameObject(GameObject selected)
         {
-            currentSelectedGameObject = selected;
         }
     }
 }
