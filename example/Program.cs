@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static Player;
 
 /// <summary>
 /// The start: plays one run through the game frame by frame, giving the mouse, clicks, keys and
@@ -79,7 +79,7 @@ public static class Program
         Say($"Title \"{title.text}\" at alpha {title.color.a:0.00}; hear: {Hear()}");
         foreach (int row in new[] { 3, 1, 7, 0 })
         {
-            Mouse(row);
+            SayButtons(row);
         }
         Frame(KeyCode.None, Find<Button>("Left"));
         Say("Left clicked; hear: " + Hear());
@@ -188,49 +188,11 @@ public static class Program
         }
     }
 
-    private static void Frame(KeyCode key = KeyCode.None, params Button[] clicks)
+    private static void SayButtons(int row)
     {
-        Host.Frame(1f / 60f, key, clicks);
-    }
-
-    private static void Wait(float seconds)
-    {
-        Host.Run(seconds);
-    }
-
-    private static void WaitFor(Func<bool> condition)
-    {
-        for (int i = 0; !condition(); i++)
-        {
-            if (i == 6000)
-            {
-                throw new TimeoutException("The run did not get where it was going");
-            }
-            Frame();
-        }
-    }
-
-    private static void Click(string button)
-    {
-        Frame(KeyCode.None, Find<Button>(button));
-    }
-
-    private static void Mouse(int row)
-    {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0f, row, 0f));
-        Frame();
+        Mouse(row);
         Say($"Mouse on row {row}: buttons on row {Find<Button>("Left").transform.position.y}, " +
             $"left {(Find<Button>("Left").interactable ? "on" : "off")}, right {(Find<Button>("Right").interactable ? "on" : "off")}");
-    }
-
-    private static T Find<T>(string name)
-    {
-        return GameObject.Find(name).GetComponent<T>();
-    }
-
-    private static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
     }
 
     private static string SavedLevel()

@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 // The stand-in's world is static: one test at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,41 +24,6 @@ public abstract class GameTest
     {
         Host.Load(scene);
         Host.Frame();
-    }
-
-    protected static void Frame(KeyCode key = KeyCode.None, params Button[] clicks)
-    {
-        Host.Frame(1f / 60f, key, clicks);
-    }
-
-    protected static void Click(string button)
-    {
-        Frame(KeyCode.None, Find<Button>(button));
-    }
-
-    protected static void Wait(float seconds)
-    {
-        Host.Run(seconds);
-    }
-
-    protected static void WaitFor(Func<bool> condition)
-    {
-        for (int i = 0; !condition(); i++)
-        {
-            Assert.True(i < 6000, "timed out");
-            Frame();
-        }
-    }
-
-    protected static T Find<T>(string name)
-    {
-        return GameObject.Find(name).GetComponent<T>();
-    }
-
-    protected static void Mouse(int row)
-    {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(0f, row, 0f));
-        Frame();
     }
 
     // Row positions of the bricks, left to right
@@ -88,10 +53,5 @@ public abstract class GameTest
             Console.SetOut(console);
         }
         return output.ToString();
-    }
-
-    protected static string Scene()
-    {
-        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
     }
 }

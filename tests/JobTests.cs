@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 using Object = UnityEngine.Object;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Player;
 using Object = UnityEngine.Object;
 
 /// <summary>
