@@ -60,8 +60,7 @@ public class AudioManager : MonoBehaviour
             musicSource.clip = newClip;
             musicSource.volume = volume;
 
-            // When muted, the new clip and volume are still stored, so unmuting can resume it
-            // through UnPause.
+            // When muted, the new clip and volume are still stored, so unmuting can start it.
             if (!isMuted) // If user's music setting is unmuted
             {
                 musicSource.Play();
@@ -101,6 +100,11 @@ public class AudioManager : MonoBehaviour
                 if (musicSource.clip) // If there is a clip assigned
                 {
                     musicSource.UnPause(); // Unpause if a clip is assigned
+                    // A clip stored while muted was never started, so unpausing alone stays silent
+                    if (!musicSource.isPlaying)
+                    {
+                        musicSource.Play();
+                    }
                 }
             }
         }

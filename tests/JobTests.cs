@@ -212,6 +212,15 @@ public class JobTests : GameTest
         Assert.True(music.isPlaying);
         Assert.Equal(Scenes.soundOn, icon.sprite);
         Assert.InRange(music.time, position, position + 0.02f);
+
+        // Muted while a new track comes in: unmuting starts it
+        Click("Sound");
+        Load("Level_2");
+        WaitFor(() => Object.FindObjectOfType<DialogueManager>().nextButton.activeSelf);
+        Frame(KeyCode.Mouse0);
+        Assert.Equal(Scenes.levelTrack, music.clip);
+        Click("Sound");
+        Assert.True(music.isPlaying);
     }
 
     [Fact]
