@@ -32,7 +32,8 @@ public class LevelManager : MonoBehaviour
 
     IEnumerator DisplayAndFade()
     {
-        // Set alpha to full
+        // Show the title again, as the last fade disabled it; set alpha to full
+        levelTitle.gameObject.SetActive(true);
         Color startColor = levelTitle.color;
         startColor.a = 1f;
         levelTitle.color = startColor;

@@ -168,6 +168,7 @@ public class JobTests : GameTest
         Assert.False(title.gameObject.activeSelf);
         Frame(KeyCode.Mouse0);
         Assert.Equal(1f, title.color.a);
+        Assert.True(title.gameObject.activeSelf);
     }
 
     [Fact]
