@@ -246,6 +246,8 @@ public class IntroductionDialogueManager : MonoBehaviour
         }
         else
         {
+            // Later clicks must not end the dialogue again while the scene changes
+            isTextFinished = false;
             EndDialogue();
         }
 
