@@ -59,7 +59,6 @@ public class MoveBricksButton : MonoBehaviour
         button.interactable = canMove;
 
         // Update the button's position to the mouse cursor's row
-        Vector3 mousePosition = mainCamera.ScreenToWorldPoint(Input.mousePosition);
         Vector3 newPosition = transform.position;
         newPosition.y = mouseRow;
         transform.position = newPosition;
